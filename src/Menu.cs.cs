@@ -60,6 +60,7 @@ namespace SYVIREX.UI.WebControls
 
                 catch (Exception)
                 {
+                    throw;
                 }
             }
 
@@ -219,13 +220,13 @@ namespace SYVIREX.UI.WebControls
         
         /// <summary>
         /// Same segment comparison as SiteMapMenu.SelectedMenuItem. Segments past the end of
-        /// menuUrl are skipped.
+        /// menuUrl are skipped; an empty menuUrl is never selected.
         /// </summary>
         public bool SelectedMenuItem(string currentUrl, string menuUrl)
         {
             string[] aCu = currentUrl.ToLower().Split('/');
             string[] aMu = menuUrl.ToLower().Split('/');
-            bool bOut = true;
+            bool bOut = menuUrl.Length > 0;
             int i;
 
             //corrente(Subsite) parto da index 1 del Array corrente per evitare la root!
@@ -234,7 +235,7 @@ namespace SYVIREX.UI.WebControls
 
                 if (i < aMu.Length)
                 {
-                    if (aCu[i].ToLower() != aMu[i].ToLower())
+                    if (i >= aCu.Length || aCu[i].ToLower() != aMu[i].ToLower())
                     {
                         bOut = false;
                         break;

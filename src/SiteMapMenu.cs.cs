@@ -300,6 +300,7 @@ namespace SYVIREX.UI.WebControls
                 SPWeb currwWeb = site.OpenWeb();
 
                 string URL = currwWeb.Url;
+                currwWeb.Dispose();
                 bool bIfSelect = false;
                 StringBuilder sb = new StringBuilder();
                 
@@ -452,9 +453,9 @@ namespace SYVIREX.UI.WebControls
                 _sb.Append("</ul>");
                 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                _sb.Append(ex.Message);
+                throw;
             }
             return _bsubSel;
 
@@ -464,13 +465,13 @@ namespace SYVIREX.UI.WebControls
         /// Compares path segments 1 through LevelNumberSelection of both URLs, ignoring case.
         /// Segment 0 is the empty string before the leading slash. Example with level 2:
         /// "/sites/hr/Pages/a.aspx" and "/sites/hr/default.aspx" agree on "sites" and "hr", so the
-        /// item counts as selected.
+        /// item counts as selected. An empty menuUrl is never selected.
         /// </summary>
         public bool SelectedMenuItem(string currentUrl, string menuUrl)
         {
             string[] aCu = currentUrl.ToLower().Split('/');
             string[] aMu = menuUrl.ToLower().Split('/');
-            bool bOut = true;
+            bool bOut = menuUrl.Length > 0;
             int i = 0;
 
             //corrente(Subsite) parto da index 1 del Array corrente per evitare la root!
@@ -478,11 +479,11 @@ namespace SYVIREX.UI.WebControls
             {
 
                 // Segments past the end of the menu URL are not compared, so a shorter menu URL
-                // such as "/sites" matches every page below it. currentUrl must have at least as
-                // many segments as are compared, or indexing it throws.
+                // such as "/sites" matches every page below it. A segment that currentUrl lacks
+                // does not agree.
                 if (i < aMu.Length)
                 {
-                if (aCu[i].ToLower()  != aMu[i].ToLower()   )
+                if (i >= aCu.Length || aCu[i].ToLower()  != aMu[i].ToLower()   )
                 {
                     bOut = false;
                     break;    

@@ -146,22 +146,24 @@ namespace SYVIREX.UI.WebControls
                 
                 currentSiteMapPath.SiteMapProvider = SiteMapProvider;
                 
-                SiteMapNode  currentNode = currentSiteMapPath.Provider.CurrentNode;
+                // A page outside the site map has no current node; its trail starts at the root.
+                SiteMapNode  currentNode = currentSiteMapPath.Provider.CurrentNode ?? currentSiteMapPath.Provider.RootNode;
 
                 SPSite site = SPControl.GetContextSite(this.Context);
-                SPWeb currwWeb = site.OpenWeb();
-                
-                string URL = currwWeb.Url ;
-                // When the request URL resolves to a list item, its encoded title becomes the last
-                // crumb; any other result leaves sDocTitle empty. The type-name test matches
-                // SPListItem exactly, not derived types.
-                object o = currwWeb.GetObject(this.Page.Request.Url.ToString());
-                if (o != null)
+                using (SPWeb currwWeb = site.OpenWeb())
                 {
-                    if (o.GetType().ToString() == "Microsoft.SharePoint.SPListItem")
+                    string URL = currwWeb.Url ;
+                    // When the request URL resolves to a list item, its encoded title becomes the last
+                    // crumb; any other result leaves sDocTitle empty. The type-name test matches
+                    // SPListItem exactly, not derived types.
+                    object o = currwWeb.GetObject(this.Page.Request.Url.ToString());
+                    if (o != null)
                     {
-                        SPListItem itm = (SPListItem)o;
-                        sDocTitle = HttpUtility.HtmlEncode(itm.Title);
+                        if (o.GetType().ToString() == "Microsoft.SharePoint.SPListItem")
+                        {
+                            SPListItem itm = (SPListItem)o;
+                            sDocTitle = HttpUtility.HtmlEncode(itm.Title);
+                        }
                     }
                 }
                 
@@ -250,16 +252,16 @@ namespace SYVIREX.UI.WebControls
                             // After the loop, currentNode is the topmost node. Separators next to
                             // the root and the page title are not wrapped in <span>, unlike those
                             // inside the trail.
-                            sFullLink = "<span" + ((CssClassRootNode.Length > 0) ? " class=\"" + CssClassRootNode + "\"" : string.Empty) + "><a href=\"" + HttpUtility.HtmlAttributeEncode(currentNode.RootNode.Url) + "\">" + HttpUtility.HtmlEncode(currentNode.RootNode.Title) + "</a></span> " + Separator + " " + sFullLink + " " + Separator + " " + sDocTitle;
+                            sFullLink = "<span" + ((CssClassRootNode.Length > 0) ? " class=\"" + CssClassRootNode + "\"" : string.Empty) + "><a href=\"" + HttpUtility.HtmlAttributeEncode(currentNode.RootNode.Url) + "\">" + HttpUtility.HtmlEncode(currentNode.RootNode.Title) + "</a></span> " + Separator + " " + sFullLink + ((sDocTitle.Length > 0) ? " " + Separator + " " + sDocTitle : string.Empty);
                         }
                         else
                         {
-                            sFullLink = "<span" + ((CssClassRootNode.Length > 0) ? " class=\"" + CssClassRootNode + "\"" : string.Empty) + "><a href=\"" + HttpUtility.HtmlAttributeEncode(currentNode.RootNode.Url) + "\">" + HttpUtility.HtmlEncode(currentNode.RootNode.Title) + "</a></span> " + Separator + " " + sDocTitle;
+                            sFullLink = "<span" + ((CssClassRootNode.Length > 0) ? " class=\"" + CssClassRootNode + "\"" : string.Empty) + "><a href=\"" + HttpUtility.HtmlAttributeEncode(currentNode.RootNode.Url) + "\">" + HttpUtility.HtmlEncode(currentNode.RootNode.Title) + "</a></span>" + ((sDocTitle.Length > 0) ? " " + Separator + " " + sDocTitle : string.Empty);
                         }
                     }
                     else
                     {
-                        sFullLink = "<span" + ((CssClassRootNode.Length > 0) ? " class=\"" + CssClassRootNode + "\"" : string.Empty) + "><a href=\"" + HttpUtility.HtmlAttributeEncode(currentNode.RootNode.Url) + "\">" + HttpUtility.HtmlEncode(currentNode.RootNode.Title) + "</a></span> " + Separator + " " + sDocTitle;  
+                        sFullLink = "<span" + ((CssClassRootNode.Length > 0) ? " class=\"" + CssClassRootNode + "\"" : string.Empty) + "><a href=\"" + HttpUtility.HtmlAttributeEncode(currentNode.RootNode.Url) + "\">" + HttpUtility.HtmlEncode(currentNode.RootNode.Title) + "</a></span>" + ((sDocTitle.Length > 0) ? " " + Separator + " " + sDocTitle : string.Empty);  
                     
                     }
                 }

@@ -106,6 +106,8 @@ namespace SYVIREX.UI.WebControls
 
         public override void RenderControl(HtmlTextWriter output)
         {
+            // This override replaces the base one, which writes nothing for a hidden control.
+            if (!Visible) return;
             // The button's name is derived from this control's UniqueID so its posted value can be
             // recognised; "ctl00$S" gives "ctl00$S_button".
             var buttonUniqueId = UniqueID + "_button";

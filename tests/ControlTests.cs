@@ -65,6 +65,8 @@ namespace SYVIREX.UI.WebControls.Tests
         [InlineData(1, "/sites/hr/Pages/a.aspx", "/sites/it/default.aspx", true)]
         [InlineData(3, "/sites/hr/Pages/a.aspx", "/sites/hr/default.aspx", false)]
         [InlineData(2, "/Sites/HR/Pages/a.aspx", "/sites", true)]
+        [InlineData(2, "/sites", "/sites/hr/default.aspx", false)]
+        [InlineData(2, "/sites/hr/Pages/a.aspx", "", false)]
         public void SelectedMenuItemComparesLevelNumberSelectionSegments(int level, string currentUrl, string menuUrl, bool selected)
         {
             Assert.Equal(selected, new Menu { LevelNumberSelection = level }.SelectedMenuItem(currentUrl, menuUrl));
@@ -75,7 +77,7 @@ namespace SYVIREX.UI.WebControls.Tests
         public void MenuStopsAtDepthLimitAndLeavesOutExcludedItems()
         {
             Assert.Contains("<ul id=\"Menu\" class=\"PRIVEREN-CssClassMenu\"><li class=\"PRIVEREN-CssClassMenuItem\"><a href=\"/Default.aspx\">Root</a></li>\n"
-                + "<li class=\"PRIVEREN-CssClassMenuSelectedItem\"><a href=\"\">Lists</a></li>\n</ul>", sites.Get(Sites.Rules));
+                + "<li class=\"PRIVEREN-CssClassMenuItem\"><a href=\"\">Lists</a></li>\n</ul>", sites.Get(Sites.Rules));
         }
 
         [Fact]
@@ -104,6 +106,7 @@ namespace SYVIREX.UI.WebControls.Tests
                 + "<span> &gt; </span><span><a href=\"/Lists/Documents/Page.aspx\">Document page</a></span>";
             Assert.Contains("<span id=\"Path\">" + trail + " &gt; Page</span>", page);
             Assert.Contains("<span id=\"NoTitle\">" + trail + "</span>", page);
+            Assert.Contains("<span id=\"Path\"><span><a href=\"/Default.aspx\">Root</a></span> &gt; Other</span>", sites.Get("http://127.0.0.1:18090/Other.aspx"));
         }
 
         [Fact]
@@ -111,7 +114,9 @@ namespace SYVIREX.UI.WebControls.Tests
         {
             var empty = sites.Post(Sites.Rules, "Search", "", "Search_button.x", "3", "Search_button.y", "4");
             Assert.Equal(HttpStatusCode.OK, empty.StatusCode);
-            Assert.Contains("type=\"text\" name=\"Search\" id=\"Search\" value=\"\" />", await empty.Content.ReadAsStringAsync());
+            string html = await empty.Content.ReadAsStringAsync();
+            Assert.Contains("type=\"text\" name=\"Search\" id=\"Search\" value=\"\" />", html);
+            Assert.DoesNotContain("name=\"Hidden\"", html);
 
             var clicked = sites.Post(Sites.Rules, "Search", "x&y", "Search_button.x", "3", "Search_button.y", "4");
             Assert.Equal(HttpStatusCode.Found, clicked.StatusCode);

@@ -22,7 +22,7 @@ namespace Microsoft.SharePoint
         }
     }
 
-    public class SPWeb
+    public class SPWeb : IDisposable
     {
         public SPWeb(string url)
         {
@@ -36,6 +36,10 @@ namespace Microsoft.SharePoint
             string path = url.Split('?')[0];
             if (!path.EndsWith(".aspx", StringComparison.OrdinalIgnoreCase)) return null;
             return new SPListItem(Path.GetFileNameWithoutExtension(path));
+        }
+
+        public void Dispose()
+        {
         }
     }
 

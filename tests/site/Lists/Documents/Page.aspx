@@ -7,6 +7,7 @@
 <form id="Form" runat="server">
 <sx:Today ID="Today" runat="server" Culture="en-US" />
 <sx:SiteSearch ID="Search" runat="server" />
+<sx:SiteSearch ID="Hidden" runat="server" Visible="false" />
 <asp:SiteMapDataSource ID="All" runat="server" />
 <asp:SiteMapDataSource ID="Sections" runat="server" ShowStartingNode="false" />
 <sx:Menu ID="Menu" runat="server" DataSourceID="All" ExcludeFilter="b" />
