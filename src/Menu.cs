@@ -18,8 +18,6 @@ namespace SYVIREX.UI.WebControls
 	public class Menu : System.Web.UI.WebControls.Menu
 	{
 
-		int _level = 0;
-
 		#region Properties
         
         [Localizable(true)]
@@ -33,7 +31,7 @@ namespace SYVIREX.UI.WebControls
                 object oAccessible = this.ViewState["Accessible"];
                 // The stored value is parsed from its text, so "True" and "False" in any case both
                 // work. Unset means true.
-                return (oAccessible == null) ? true : Convert.ToBoolean(this.ViewState["Accessible"].ToString());
+                return (oAccessible == null) ? true : Convert.ToBoolean(oAccessible.ToString());
             }
 
             set
@@ -49,9 +47,8 @@ namespace SYVIREX.UI.WebControls
             {
                 try
                 {
-                    MenuItemCollection items = this.Items;
                     output.Write("<ul id=\"" + ClientID + "\" class=\"" + CssClassMenu  + "\">");
-                    foreach (System.Web.UI.WebControls.MenuItem item in items)
+                    foreach (System.Web.UI.WebControls.MenuItem item in Items)
                     {
                         RenderSubItems(item, output);
                     }
@@ -185,7 +182,7 @@ namespace SYVIREX.UI.WebControls
 			
 			
 			
-			bool bSelectMenu = SelectedMenuItem(System.Web.HttpContext.Current.Request.Url.AbsolutePath.ToString(), menu.NavigateUrl  );
+			bool bSelectMenu = SelectedMenuItem(System.Web.HttpContext.Current.Request.Url.AbsolutePath, menu.NavigateUrl  );
 			String[] sFilter = ExcludeFilter.Split('|');
 			bool bFound = false;
 			// An item is excluded when any '|'-separated entry sorts at or after its text in a
@@ -207,12 +204,10 @@ namespace SYVIREX.UI.WebControls
 					output.Write("<a href=\"" + HttpUtility.HtmlAttributeEncode(menu.NavigateUrl) + "\">" + HttpUtility.HtmlEncode(menu.Text) + "</a>");
 					output.Write("</li>\n");
 
-			    	MenuItemCollection list = menu.ChildItems;
-			    	foreach (System.Web.UI.WebControls.MenuItem node in list)
+			    	foreach (System.Web.UI.WebControls.MenuItem node in menu.ChildItems)
 			    		RenderSubItems(node, output);
 				}
 			}
-			_level++;
 
 			
 		}
