@@ -297,10 +297,9 @@ namespace SYVIREX.UI.WebControls
             {
                 
                 SPSite site = SPControl.GetContextSite(this.Context);
-                SPWeb currwWeb = site.OpenWeb();
+                SPWeb currentWeb = site.OpenWeb();
 
-                string URL = currwWeb.Url;
-                currwWeb.Dispose();
+                currentWeb.Dispose();
                 bool bIfSelect = false;
                 StringBuilder sb = new StringBuilder();
                 
@@ -327,8 +326,7 @@ namespace SYVIREX.UI.WebControls
                         if (item.NavigateUrl.Length > 0)
                         {
                             string link = item.NavigateUrl.ToLower();
-                            string sMenuUrl = System.Web.HttpContext.Current.Request.Url.AbsolutePath.ToString();
-                            bIfSelect = SelectedMenuItem(sMenuUrl, link);
+                            bIfSelect = SelectedMenuItem(System.Web.HttpContext.Current.Request.Url.AbsolutePath, link);
 
                         }
                     }
@@ -386,7 +384,6 @@ namespace SYVIREX.UI.WebControls
 
         private bool ShowSubSite(string[] url)
         {
-            bool bOut = true;
             string group = url[1];
             string[] sList = SubSiteListToHide.Split(',');
             foreach (string item in sList)
@@ -394,19 +391,17 @@ namespace SYVIREX.UI.WebControls
                 if (item.ToLower() == group.ToLower())
                 { return false; }
             }
-            return bOut;
+            return true;
         }
         private bool ShowMenuItem(string linkTitle)
         {
-            bool bOut = true;
-            string title = linkTitle;
             string[] sList = MenuTitleListToHide.Split(',');
             foreach (string item in sList)
             {
-                if (item.ToLower() == title.ToLower())
+                if (item.ToLower() == linkTitle.ToLower())
                 { return false; }
             }
-            return bOut;
+            return true;
         }
 		
 		/// <summary>
@@ -418,7 +413,6 @@ namespace SYVIREX.UI.WebControls
 		{
             string sLink = "";
             bool _bsubSel = false;
-            bool bPanel = true;
 
             
             try
@@ -426,29 +420,23 @@ namespace SYVIREX.UI.WebControls
                 _sb.Append("<ul>");
                 foreach (System.Web.UI.WebControls.MenuItem subitem in item.ChildItems)
                 {
-                    if (bPanel)
+                    sLink = subitem.NavigateUrl.ToLower();
+                    bool _bnodeSel = SelectedMenuItem(System.Web.HttpContext.Current.Request.Url.AbsolutePath, sLink);
+                    // Once true it stays true: one matching child is enough to mark the parent
+                    // selected.
+                    if (_bnodeSel) _bsubSel = true;
+                    _sb.Append("<li title=\"" + HttpUtility.HtmlAttributeEncode(sLink) + "\"" + ((_bnodeSel) ? (CssClassSubLevelSelected.Length > 0) ? " class=\"" + CssClassSubLevelSelected + "\"" : string.Empty : (CssClassSubLevel.Length > 0) ? " class=\"" + CssClassSubLevel + "\"" : string.Empty) + ">");
+                    // As at top level, <strong> marks the selected child only when
+                    // CssClassSubLevelSelected is empty.
+                    if (_bnodeSel && CssClassSubLevelSelected.Length == 0)
                     {
-                        sLink = subitem.NavigateUrl.ToLower();
-                        string sMenuUrl = System.Web.HttpContext.Current.Request.Url.AbsolutePath.ToString();
-                        bool _bnodeSel = SelectedMenuItem(sMenuUrl, sLink);
-                        // Once true it stays true: one matching child is enough to mark the parent
-                        // selected.
-                        if (_bnodeSel) _bsubSel = true;
-                        _sb.Append("<li title=\"" + HttpUtility.HtmlAttributeEncode(sLink) + "\"" + ((_bnodeSel) ? (CssClassSubLevelSelected.Length > 0) ? " class=\"" + CssClassSubLevelSelected + "\"" : string.Empty : (CssClassSubLevel.Length > 0) ? " class=\"" + CssClassSubLevel + "\"" : string.Empty) + ">");
-                        // As at top level, <strong> marks the selected child only when
-                        // CssClassSubLevelSelected is empty.
-                        if (_bnodeSel && CssClassSubLevelSelected.Length == 0)
-                        {
-                            _sb.Append("<strong><a href=\"" + HttpUtility.HtmlAttributeEncode(sLink) + "\">" + HttpUtility.HtmlEncode(subitem.Text) + "</a></strong>");
-                        }
-                        else
-                        {
-                        _sb.Append("<a href=\"" + HttpUtility.HtmlAttributeEncode(sLink) + "\">" + HttpUtility.HtmlEncode(subitem.Text) + "</a>");
-                        }
-                        _sb.Append("</li>");
-
-
+                        _sb.Append("<strong><a href=\"" + HttpUtility.HtmlAttributeEncode(sLink) + "\">" + HttpUtility.HtmlEncode(subitem.Text) + "</a></strong>");
                     }
+                    else
+                    {
+                        _sb.Append("<a href=\"" + HttpUtility.HtmlAttributeEncode(sLink) + "\">" + HttpUtility.HtmlEncode(subitem.Text) + "</a>");
+                    }
+                    _sb.Append("</li>");
                 }
                 _sb.Append("</ul>");
                 

@@ -118,8 +118,7 @@ namespace SYVIREX.UI.WebControls
             {
                 // Unset means true. Any stored value goes through Convert.ToBoolean.
                 if (ViewState["ShowPageTitle"] == null) return true;
-                bool s = Convert.ToBoolean(ViewState["ShowPageTitle"]);
-                return s;
+                return Convert.ToBoolean(ViewState["ShowPageTitle"]);
             }
 
             set
@@ -150,13 +149,12 @@ namespace SYVIREX.UI.WebControls
                 SiteMapNode  currentNode = currentSiteMapPath.Provider.CurrentNode ?? currentSiteMapPath.Provider.RootNode;
 
                 SPSite site = SPControl.GetContextSite(this.Context);
-                using (SPWeb currwWeb = site.OpenWeb())
+                using (SPWeb currentWeb = site.OpenWeb())
                 {
-                    string URL = currwWeb.Url ;
                     // When the request URL resolves to a list item, its encoded title becomes the last
                     // crumb; any other result leaves sDocTitle empty. The type-name test matches
                     // SPListItem exactly, not derived types.
-                    object o = currwWeb.GetObject(this.Page.Request.Url.ToString());
+                    object o = currentWeb.GetObject(this.Page.Request.Url.ToString());
                     if (o != null)
                     {
                         if (o.GetType().ToString() == "Microsoft.SharePoint.SPListItem")

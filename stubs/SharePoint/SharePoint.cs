@@ -1,6 +1,5 @@
 // Stand-in for the SharePoint host, which cannot be had here: only the members that the controls
-// call. The site is the request's own URL up to the application's path, and a page (.aspx) of it
-// is a list item titled with its file name.
+// call. A page (.aspx) of the site is a list item titled with its file name.
 using System;
 using System.IO;
 using System.Web;
@@ -9,28 +8,14 @@ namespace Microsoft.SharePoint
 {
     public class SPSite
     {
-        private readonly string url;
-
-        public SPSite(string url)
-        {
-            this.url = url;
-        }
-
         public SPWeb OpenWeb()
         {
-            return new SPWeb(url);
+            return new SPWeb();
         }
     }
 
     public class SPWeb : IDisposable
     {
-        public SPWeb(string url)
-        {
-            Url = url;
-        }
-
-        public string Url { get; private set; }
-
         public object GetObject(string url)
         {
             string path = url.Split('?')[0];
@@ -60,8 +45,7 @@ namespace Microsoft.SharePoint.WebControls
     {
         public static SPSite GetContextSite(HttpContext context)
         {
-            Uri url = context.Request.Url;
-            return new SPSite(url.GetLeftPart(UriPartial.Authority) + context.Request.ApplicationPath.TrimEnd('/'));
+            return new SPSite();
         }
     }
 }
